@@ -79,13 +79,17 @@ namespace UnityEngine
             Engine.objects.Add(this);
         }
 
-        public T AddComponent<T>() where T : Component, new()
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+        public Component AddComponent(Type type)
         {
-            var c = new T();
+            var c = (Component)Activator.CreateInstance(type);
             c.owner = this;
             components.Add(c);
             return c;
         }
+
+        public Component[] GetComponents() { return components.ToArray(); }
 
         public Component GetComponent(Type type) { return components.Find(c => type.IsInstanceOfType(c)); }
         public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's value types, with only what the game's scripts and the host use.
 // Not the engine: written from the scripts' calls.
 using System;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -19,7 +20,7 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public override string ToString() { return string.Format("({0:0.##}, {1:0.##}, {2:0.##})", x, y, z); }
+        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", x, y, z); }
     }
 
     public struct Quaternion
@@ -37,7 +38,7 @@ namespace UnityEngine
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
         public bool Contains(Vector2 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
-        public override string ToString() { return string.Format("({0:0.#}, {1:0.#}, {2:0.#}, {3:0.#})", x, y, width, height); }
+        public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:0.#}, {1:0.#}, {2:0.#}, {3:0.#})", x, y, width, height); }
     }
 
     public struct Color
@@ -64,7 +65,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random source = new System.Random();
+        static System.Random source = new System.Random();
+        public static int seed { set { source = new System.Random(value); } }
         // The upper bound is excluded for ints.
         public static int Range(int min, int max) { return min < max ? source.Next(min, max) : min; }
         public static float Range(float min, float max) { return min + (float)source.NextDouble() * (max - min); }
