@@ -12,6 +12,7 @@ using UnityEngine;
 public class Game
 {
     public const float FrameTime = 0.02f;
+    public static readonly PromoServer promo = new PromoServer(Path.Combine(AppContext.BaseDirectory, "promo", "record.txt"), Path.Combine(AppContext.BaseDirectory, "promo", "banner.png"));
     public readonly GameObject car;
     public readonly Planex planex;
     readonly TextWriter output;
@@ -28,7 +29,8 @@ public class Game
         Steuerung.springsperre = 0;
         Steuerung.pausebutton = 0;
 
-        car = Make("car", null, 0, 1, 78, typeof(Steuerung), typeof(Demo), typeof(Rigidbody), typeof(Collider), typeof(AudioSource), typeof(Renderer));
+        car = Make("car", null, 0, 1, 78, typeof(Steuerung), typeof(Demo), typeof(Rigidbody), typeof(Collider), typeof(AudioSource), typeof(Renderer), typeof(crosspromotion));
+        car.GetComponent<crosspromotion>().url = promo.url + "getdata/android";
         var steuerung = car.GetComponent<Steuerung>();
         steuerung.flare = Make("flare", car, -0.5f, 1, 0, typeof(LensFlare)).GetComponent<LensFlare>();
         steuerung.flare2 = Make("flare2", car, 0.5f, 1, 0, typeof(LensFlare)).GetComponent<LensFlare>();

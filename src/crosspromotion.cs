@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 /// ads are hidden on every GUI pass.
 /// </summary>
 public class crosspromotion : MonoBehaviour {
-	private string url="http://crosspromo.example/getdata/android";
+	public string url="http://crosspromo.example/getdata/android";
 	public string achtung="productname(=app name) von playersettings muss im appstorelink(appengine) vorkommen um eigen crosspromotion zu vermeiden";
 	private string appname="freakypolice";
 	

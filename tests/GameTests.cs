@@ -5,14 +5,14 @@ using UnityEngine;
 using Xunit;
 
 // Plays the game through the example host's objects and commands, as a user would.
-public class GameTests
+public abstract class Player
 {
     protected readonly StringWriter output = new StringWriter();
     protected Game game;
 
     protected Steuerung Car { get { return game.car.GetComponent<Steuerung>(); } }
 
-    public GameTests()
+    protected Player()
     {
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
         UnityEngine.Random.seed = 7;
@@ -36,7 +36,10 @@ public class GameTests
         for (int i = 0; i < 36000 && !Named(name).Any(Shown); i++) Do("wait 0.1");
         return Named(name).First(Shown);
     }
+}
 
+public class GameTests : Player
+{
     const string Play = "tap 360 445", Pause = "tap 68 48", Home = "tap 360 445", SaveMe = "tap 360 325";
 
     [Fact]
