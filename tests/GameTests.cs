@@ -21,7 +21,7 @@ public abstract class Player
     protected void Launch(string prefs = "")
     {
         File.WriteAllText(PlayerPrefs.path, prefs);
-        PlayerPrefs.path = PlayerPrefs.path;
+        PlayerPrefs.path = PlayerPrefs.path; // reloads the file just written
         game = new Game(output);
     }
 

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Reflection;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -152,11 +153,7 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -165,19 +162,19 @@ namespace UnityEngine
         internal bool done;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    // Downloads its URL over HTTP when made, so it has finished when a coroutine yields it.
+    // Downloads its URL over HTTP when made, so it has finished when a coroutine yields it. A failed
+    // download leaves the text empty.
     public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         public readonly string text = string.Empty;
         public readonly Texture2D texture = new Texture2D();
-        public readonly string error;
 
         public WWW(string url)
         {
@@ -186,9 +183,11 @@ namespace UnityEngine
                 texture.bytes = client.GetByteArrayAsync(url).GetAwaiter().GetResult();
                 text = System.Text.Encoding.UTF8.GetString(texture.bytes);
             }
-            catch (Exception e)
+            catch (HttpRequestException)
             {
-                error = e.Message;
+            }
+            catch (TaskCanceledException)
+            {
             }
         }
     }

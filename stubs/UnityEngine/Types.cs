@@ -49,7 +49,7 @@ namespace UnityEngine
         public static Color black { get { return new Color(0, 0, 0, 1); } }
     }
 
-    public enum TextAnchor { UpperLeft, MiddleCenter }
+    public enum TextAnchor { MiddleCenter }
 
     public enum KeyCode { None, Escape }
 
