@@ -84,6 +84,7 @@ public class Steuerung : MonoBehaviour
     public Texture progressBackgroundH;
     public Texture progressForgroundH;
     public float level;
+    private int extrarun;
 
     /// <summary>
     /// Unity overwrites serialized public fields with inspector values after construction, so these
@@ -156,7 +157,7 @@ public class Steuerung : MonoBehaviour
         // timer with the range 0–2.
         if (Time.time > nextActionTime && extramodus != 3)
         {
-            nextActionTime += nextwarte;
+            nextActionTime = Time.time + nextwarte;
             coinrandom = UnityEngine.Random.Range(0, 5);
             nextwarte = UnityEngine.Random.Range(2f, 4f);
         }
@@ -212,7 +213,7 @@ public class Steuerung : MonoBehaviour
             autoflugl.renderer.enabled = true;
             if (Time.time > nextActionTime2)
             {
-                nextActionTime2 += nextwarte2;
+                nextActionTime2 = Time.time + nextwarte2;
                 coinrandom = UnityEngine.Random.Range(0, 3);
                 nextwarte2 = UnityEngine.Random.Range(2f, 4f);
             }
@@ -304,10 +305,10 @@ public class Steuerung : MonoBehaviour
     {
         if (springsperre == 0)
         {
-            // The car is lifted to 1.1 so the ground check below (y < 1) doesn't zero the new
-            // upward velocity on the next frame.
+            // The car is lifted to at least 1.1 so the ground check below (y < 1) doesn't zero the
+            // new upward velocity on the next frame.
             Vector3 pos = transform.localPosition;
-            pos.y = 1.1f;
+            pos.y = Mathf.Max(pos.y, 1.1f);
             transform.localPosition = pos;
             if (extramodus == 1)
             {
@@ -376,6 +377,7 @@ public class Steuerung : MonoBehaviour
 
     public IEnumerator extramod(Collider other, int mod)
     {
+        int run = extrarun;
         other.renderer.enabled = false;
         star.renderer.enabled = true;
         extramodus = mod;
@@ -389,6 +391,11 @@ public class Steuerung : MonoBehaviour
         while (remaining > 0)
         {
             yield return new WaitForSeconds(1f);
+            // Going back to the menu ends the power-up; its timer must not touch the next run.
+            if (run != extrarun)
+            {
+                yield break;
+            }
             extratime = remaining;
             remaining--;
         }
@@ -430,7 +437,11 @@ public class Steuerung : MonoBehaviour
             transform.collider.enabled = true;
             string coinLabel = coins.ToString();
             fps = 1f / Time.deltaTime;
-            punkte += Time.deltaTime;
+            // OnGUI runs for every event; the repaint pass comes once a frame.
+            if (Event.current.type == EventType.Repaint)
+            {
+                punkte += Time.deltaTime;
+            }
             bgsound.audio.pitch = 1f;
             if (extratime > 1)
             {
@@ -452,6 +463,8 @@ public class Steuerung : MonoBehaviour
                 {
                     mainmenu = 1;
                     punkte = 0;
+                    PlayerPrefs.SetInt("gamecoins", PlayerPrefs.GetInt("gamecoins") + coins);
+                    gamecoins = PlayerPrefs.GetInt("gamecoins");
                     coins = 0;
                 }
             }
@@ -471,6 +484,8 @@ public class Steuerung : MonoBehaviour
         if (mainmenu == 1)
         {
             extramodus = 0;
+            extratime = 0;
+            extrarun++;
             // The finished run's score is added to the level total once, then cleared, so repeated
             // GUI passes don't add it again.
             if (lastscore > 0)
@@ -524,9 +539,9 @@ public class Steuerung : MonoBehaviour
             cam1play.enabled = false;
             RenderSettings.fogDensity = 0.13f;
             string title = string.Empty;
-            // After the first pass, gamehighscore equals lastscore, so the new record is written
-            // only once.
-            if (lastscore > gamehighscore)
+            // After the first pass, gamehighscore equals lastscore, so the title stays for the
+            // later passes and the same record is written again.
+            if (lastscore >= gamehighscore)
             {
                 title = "Highscore!";
                 PlayerPrefs.SetInt("gamehighscore", lastscore);

@@ -84,8 +84,9 @@ public class crosspromotion : MonoBehaviour {
 			yield return www;
 			
 			data=www.text.ToString();//true,appstorelink,bildlink,mindisplaytime,mindisplaystartups
-			// The reply needs at least five fields, because info[4] is read below.
+			// A failed request or a reply of fewer than five fields shows no banner.
 			info=	data.Split(","[0]);
+			if(www.error!=null||info.Length<5) yield break;
 			
 			// Minimum seconds between fetches. It must parse as an int.
 			PlayerPrefs.SetInt("cmintime",int.Parse(info[3]));

@@ -193,7 +193,7 @@ public class GameTests : Player
         Assert.Equal(11, PlayerPrefs.GetInt("gamecoins"));
         Assert.Equal(0, game.planex.strasse.geschwindigkeit);
         Do("wait 0.1");
-        Assert.Contains("Score\n" + score, Drawn());
+        Assert.Contains("Highscore!\n" + score, Drawn());
         Do(Home);
         Assert.Equal(1, Steuerung.mainmenu);
     }

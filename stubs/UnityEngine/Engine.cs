@@ -64,8 +64,18 @@ namespace UnityEngine
                 if (c.frame != frame && c.resumeAt <= Time.now && objects.Contains(c.owner.gameObject)) Step(c);
             }
             coroutines.RemoveAll(c => c.done || !objects.Contains(c.owner.gameObject));
+            // As in the engine, OnGUI runs once for each event, each after a layout pass: a tap's
+            // mouse down and up, then the repaint.
             drawn.Clear();
-            foreach (MonoBehaviour b in Behaviours(b => b.started)) Send(b, "OnGUI");
+            EventType[] events = GUI.tap == null ? new[] { EventType.Repaint } : new[] { EventType.MouseDown, EventType.MouseUp, EventType.Repaint };
+            foreach (EventType e in events)
+            {
+                foreach (EventType pass in new[] { EventType.Layout, e })
+                {
+                    Event.current.type = pass;
+                    foreach (MonoBehaviour b in Behaviours(b => b.started)) Send(b, "OnGUI");
+                }
+            }
             Input.Clear();
         }
 
@@ -173,7 +183,7 @@ namespace UnityEngine
     public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-        public readonly string text = string.Empty;
+        public readonly string text = string.Empty, error;
         public readonly Texture2D texture = new Texture2D();
 
         public WWW(string url)
@@ -183,11 +193,13 @@ namespace UnityEngine
                 texture.bytes = client.GetByteArrayAsync(url).GetAwaiter().GetResult();
                 text = System.Text.Encoding.UTF8.GetString(texture.bytes);
             }
-            catch (HttpRequestException)
+            catch (HttpRequestException e)
             {
+                error = e.Message;
             }
-            catch (TaskCanceledException)
+            catch (TaskCanceledException e)
             {
+                error = e.Message;
             }
         }
     }

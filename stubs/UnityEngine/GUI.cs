@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's immediate-mode GUI, with only what the game's scripts use. Not
-// the engine: it records what each pass draws, for the host to show, and lets the first button
-// under a tap take it.
+// the engine: it records what the repaint pass draws, for the host to show, and lets the first
+// button under a tap take it in the tap's mouse-up pass.
 namespace UnityEngine
 {
     public static class GUI
@@ -24,7 +24,7 @@ namespace UnityEngine
         public static bool Button(Rect position, GUIContent content, GUIStyle style)
         {
             Draw("button", position, content.text, content.image != null || (style != null && style.normal.background != null));
-            if (tap == null || !position.Contains(tap.Value)) return false;
+            if (Event.current.type != EventType.MouseUp || tap == null || !position.Contains(tap.Value)) return false;
             tap = null;
             return true;
         }
@@ -33,8 +33,17 @@ namespace UnityEngine
 
         static void Draw(string kind, Rect rect, string text, bool image)
         {
-            Engine.drawn.Add(new Drawn { kind = kind, rect = rect, text = text, image = image });
+            if (Event.current.type == EventType.Repaint) Engine.drawn.Add(new Drawn { kind = kind, rect = rect, text = text, image = image });
         }
+    }
+
+    public enum EventType { MouseDown, MouseUp, Repaint, Layout }
+
+    // The event that the current OnGUI pass handles.
+    public class Event
+    {
+        public static readonly Event current = new Event();
+        public EventType type;
     }
 
     public class GUIContent

@@ -59,6 +59,7 @@ namespace UnityEngine
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp(t, 0, 1); }
+        public static float Max(float a, float b) { return a > b ? a : b; }
         public static float Round(float f) { return (float)Math.Round(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
     }
