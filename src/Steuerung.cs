@@ -195,12 +195,12 @@ public class Steuerung : MonoBehaviour
         if (extramodus != 0)
         {
             sirene.audio.volume = 1f;
-            // 0.017453292 converts degrees to radians. The two flares are 120° apart, and the
-            // clamp keeps only the positive half of each wave, so they flash in turn up to 3.75.
-            float b = Mathf.Sin(Time.time * rotSpeed + rotOffset * 0.017453292f) * maxIntensity;
-            flare.brightness = Mathf.Clamp(b * 0.5f, 0f, maxIntensity);
-            float h = Mathf.Sin(Time.time * rotSpeed + (rotOffset + 120) * 0.017453292f) * maxIntensity;
-            flare2.brightness = Mathf.Clamp(h * 0.5f, 0f, maxIntensity);
+            // The two flares are 120° apart, and the clamp keeps only the positive half of each wave,
+            // so they flash in turn up to 3.75.
+            float brightness = Mathf.Sin(Time.time * rotSpeed + rotOffset * Mathf.Deg2Rad) * maxIntensity;
+            flare.brightness = Mathf.Clamp(brightness * 0.5f, 0f, maxIntensity);
+            float brightness2 = Mathf.Sin(Time.time * rotSpeed + (rotOffset + 120) * Mathf.Deg2Rad) * maxIntensity;
+            flare2.brightness = Mathf.Clamp(brightness2 * 0.5f, 0f, maxIntensity);
         }
         else
         {
@@ -362,15 +362,15 @@ public class Steuerung : MonoBehaviour
         {
             if (other.transform.name == "feder")
             {
-                StartCoroutine_Auto(extramod(other, 1));
+                StartCoroutine(extramod(other, 1));
             }
             if (other.transform.name == "flugel")
             {
-                StartCoroutine_Auto(extramod(other, 3));
+                StartCoroutine(extramod(other, 3));
             }
             if (other.transform.name == "pfeil")
             {
-                StartCoroutine_Auto(extramod(other, 2));
+                StartCoroutine(extramod(other, 2));
             }
         }
     }
@@ -404,7 +404,7 @@ public class Steuerung : MonoBehaviour
         // The spring mode gets no grace period.
         if (extramodus != 1)
         {
-            StartCoroutine_Auto(gradstart());
+            StartCoroutine(gradstart());
         }
         extramodus = 0;
     }
@@ -477,7 +477,7 @@ public class Steuerung : MonoBehaviour
                 }
                 else if (Time.timeScale == 0)
                 {
-                    StartCoroutine_Auto(PauseWaitResume(5));
+                    StartCoroutine(PauseWaitResume(5));
                 }
             }
         }
@@ -528,7 +528,7 @@ public class Steuerung : MonoBehaviour
                 RenderSettings.fogDensity = 0.03f;
                 punkte = 0;
                 coins = 0;
-                StartCoroutine_Auto(gradstart());
+                StartCoroutine(gradstart());
             }
         }
         if (mainmenu == 2)
@@ -587,7 +587,7 @@ public class Steuerung : MonoBehaviour
                     cam2menu.enabled = false;
                     cam1play.enabled = true;
                     RenderSettings.fogDensity = 0.03f;
-                    StartCoroutine_Auto(gradstart());
+                    StartCoroutine(gradstart());
                 }
                 else
                 {

@@ -156,7 +156,7 @@ namespace UnityEngine
     {
         internal bool started;
 
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public static void print(object message) { Engine.Report(Convert.ToString(message)); }
     }
 
