@@ -29,9 +29,7 @@ public class Steuerung : MonoBehaviour
     public GameObject autoflugl;
     public Transform autoschatten;
     public Transform camerapointer;
-    [System.NonSerialized]
     public static int springsperre;
-    [System.NonSerialized]
     public static int pausebutton;
     private int maxspeed;
     public float punkte;
@@ -39,7 +37,6 @@ public class Steuerung : MonoBehaviour
     public GameObject planex;
     public Camera cam1play;
     public Camera cam2menu;
-    [System.NonSerialized]
     public static int extramodus;
     public int extramodusdauer1;
     public GameObject sirene;
@@ -59,13 +56,9 @@ public class Steuerung : MonoBehaviour
     public float xmouseposDIFF1;
     public float ymouseposDIFF1;
     public int druckgenauigkeit;
-    [System.NonSerialized]
     public static int coinrandom = 3;
-    [System.NonSerialized]
     public static float fps;
-    [System.NonSerialized]
     public static int mainmenu = 1;
-    [System.NonSerialized]
     public static int coins;
     public GameObject star;
     public int extratime;
@@ -108,7 +101,7 @@ public class Steuerung : MonoBehaviour
         this.extramodusdauer1 = 20;
         this.cointext = string.Empty;
         this.epochStart = new DateTime(1970, 1, 1, 8, 0, 0, DateTimeKind.Utc);
-        this.timestamp = (System.DateTime.UtcNow - epochStart).TotalSeconds;
+        this.timestamp = (DateTime.UtcNow - epochStart).TotalSeconds;
         this.nextwarte = 5f;
         this.nextwarte2 = 5f;
         this.druckgenauigkeit = 5;
@@ -293,12 +286,12 @@ public class Steuerung : MonoBehaviour
         Vector3 velocity = transform.rigidbody.velocity;
         velocity.x = 0;
         transform.rigidbody.velocity = velocity;
-        Vector3 shadowPos = autoschatten.transform.localPosition;
+        Vector3 shadowPos = autoschatten.localPosition;
         shadowPos.x = transform.localPosition.x;
-        autoschatten.transform.localPosition = shadowPos;
-        Vector3 pointerPos = camerapointer.transform.position;
+        autoschatten.localPosition = shadowPos;
+        Vector3 pointerPos = camerapointer.position;
         pointerPos.x = transform.position.x / 1.2f;
-        camerapointer.transform.position = pointerPos;
+        camerapointer.position = pointerPos;
     }
 
     public void jump()
@@ -421,7 +414,7 @@ public class Steuerung : MonoBehaviour
         // This leaves 10 px of inset on each side. Example: width 170 at progress 0.5 gives 65. A
         // negative width is raised to 0.01.
         float num = (size.x * progress) - 20;
-        if ((num < 0))
+        if (num < 0)
         {
             num = 0.01f;
         }
@@ -435,7 +428,6 @@ public class Steuerung : MonoBehaviour
         if (mainmenu == 0)
         {
             transform.collider.enabled = true;
-            string coinLabel = coins.ToString();
             fps = 1f / Time.deltaTime;
             // OnGUI runs for every event; the repaint pass comes once a frame.
             if (Event.current.type == EventType.Repaint)
@@ -449,7 +441,7 @@ public class Steuerung : MonoBehaviour
             }
             GUI.Label(new Rect(Screen.width - 180, 10f, 195f, 45f), " " + Mathf.Round(punkte).ToString() + " Points", labelStyle);
             lastscore = (int)Mathf.Round(punkte);
-            GUI.Label(new Rect(Screen.width - 125, 60f, 195f, 45f), new GUIContent(" " + coinLabel, icon), labelStyle);
+            GUI.Label(new Rect(Screen.width - 125, 60f, 195f, 45f), new GUIContent(" " + coins.ToString(), icon), labelStyle);
             string pauseLabel = pausebutton.ToString();
             if (pausebutton == 0)
             {
@@ -514,10 +506,8 @@ public class Steuerung : MonoBehaviour
             level = 10000;
             // Each level takes 10000 points. Example: a total of 25000 shows Level 3 with the bar
             // half full.
-            DrawProgressH(new Vector2(Screen.width - Screen.width / 2 - 175, 300f), new Vector2(170f, 55f), scoresumme_level * 1f % level / level);
-            float levelValue = scoresumme_level * 1f / level + 1f;
-            int levelNumber = (int)levelValue;
-            GUI.Label(new Rect(Screen.width - Screen.width / 2 - 175, 300f, 170f, 55f), new GUIContent("Level " + levelNumber), highscoreStyle);
+            DrawProgressH(new Vector2(Screen.width - Screen.width / 2 - 175, 300f), new Vector2(170f, 55f), scoresumme_level % level / level);
+            GUI.Label(new Rect(Screen.width - Screen.width / 2 - 175, 300f, 170f, 55f), new GUIContent("Level " + (int)(scoresumme_level / level + 1f)), highscoreStyle);
             GUI.Label(new Rect(Screen.width - Screen.width / 2 + 5, 300f, 170f, 55f), new GUIContent(" " + gamecoins.ToString(), icon), labelStyle);
             if (GUI.Button(new Rect(Screen.width / 3 / 2, 400f, Screen.width / 1.5f, 90f), "PLAY", customGuiStyle2))
             {
@@ -538,7 +528,7 @@ public class Steuerung : MonoBehaviour
             cam2menu.enabled = true;
             cam1play.enabled = false;
             RenderSettings.fogDensity = 0.13f;
-            string title = string.Empty;
+            string title;
             // After the first pass, gamehighscore equals lastscore, so the title stays for the
             // later passes and the same record is written again.
             if (lastscore >= gamehighscore)
