@@ -46,7 +46,6 @@ public class crosspromotion : MonoBehaviour {
 	
 	// Use this for initialization
 	IEnumerator Start () {
-		bool check =true;
 		csharp =(Demo)GetComponent(typeof(Demo));
 		
 		
@@ -83,9 +82,9 @@ public class crosspromotion : MonoBehaviour {
 			WWW www = new WWW(url);
 			yield return www;
 			
-			data=www.text.ToString();//true,appstorelink,bildlink,mindisplaytime,mindisplaystartups
+			data=www.text;//true,appstorelink,bildlink,mindisplaytime,mindisplaystartups
 			// A failed request or a reply of fewer than five fields shows no banner.
-			info=	data.Split(","[0]);
+			info=	data.Split(',');
 			if(www.error!=null||info.Length<5) yield break;
 			
 			// Minimum seconds between fetches. It must parse as an int.
@@ -93,7 +92,7 @@ public class crosspromotion : MonoBehaviour {
 		}else{
 			// Inside the wait period this placeholder keeps show false and skips the download.
 			data="false,0,0,0,0";
-			info=	data.Split(","[0]);
+			info=	data.Split(',');
 		}
 		
 		
@@ -122,7 +121,7 @@ public class crosspromotion : MonoBehaviour {
 					show=false;
 				} else		
 					
-					if(show==check)
+					if(show)
 				{
 					WWW Pimage = new WWW(info[2]);
 					yield return Pimage;
@@ -140,8 +139,7 @@ public class crosspromotion : MonoBehaviour {
 	}
 	
 	void OnGUI(){
-		bool check =true;
-		if(loaded==1&&show==check)
+		if(loaded==1&&show)
 		{
 			screen();
 			csharp.HideAds();
