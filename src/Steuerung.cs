@@ -225,16 +225,16 @@ public class Steuerung : MonoBehaviour
         euler.z = Mathf.Lerp(euler.z, -acceleration.x * maxTurnLean, 0.8f);
         // The steering multiplier grows with speed. It is 1 below punktex 10, punktex / 10 up to
         // maxspeed (e.g. 20 → 2), and 4 above it.
-        float t = punktex / 10;
+        float steering = punktex / 10;
         if (punktex > maxspeed)
         {
-            t = 4;
+            steering = 4;
         }
         if (punktex < 10)
         {
-            t = 1;
+            steering = 1;
         }
-        transform.Translate(euler.z * 0.61f * Time.deltaTime * t, 0f, 0f);
+        transform.Translate(euler.z * 0.61f * Time.deltaTime * steering, 0f, 0f);
         if (transform.localPosition.x > 3)
         {
             Vector3 pos = transform.localPosition;

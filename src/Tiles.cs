@@ -32,15 +32,14 @@ public class Tiles {
 		foreach(GameObject obj in abschnittsliste)
 		{
 		
-		float afs;
-		afs = geschwindigkeit * Time.deltaTime;
+		float schritt = geschwindigkeit * Time.deltaTime;
 		Vector3 p = obj.transform.position;
 		
 		// Segments still in front of the reset point only move; one at or behind it is placed
 		// again instead of moving this frame.
 		if(obj.transform.position.z > z_neustartpunkt)
 		{
-			p.z = obj.transform.position.z - afs;
+			p.z = obj.transform.position.z - schritt;
 			obj.transform.position = p;
 		}
 		else
@@ -59,7 +58,7 @@ public class Tiles {
 		// On every (anzahlabschnitte-1)th placement, counted from the first, this frame's step is
 		// subtracted once more.
 		if(i%(anzahlabschnitte-1)==1)
-		p.z = pos + obj.renderer.bounds.size.z - afs;
+		p.z = pos + obj.renderer.bounds.size.z - schritt;
 			
 		else
 		p.z = pos + obj.renderer.bounds.size.z;

@@ -16,14 +16,10 @@ public class blaulicht : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	
-	float rttime = Mathf.Sin(Time.time * rotSpeed + rotOffset * Mathf.Deg2Rad);  
-		
-	float intensityMin = 0;
-		
-	float brightnessRange = maxIntensity;
+	float wave = Mathf.Sin(Time.time * rotSpeed + rotOffset * Mathf.Deg2Rad);  
 		
 		// The sine's negative half clamps to zero, so the flare is dark for half of each cycle.
-		flare.brightness = Mathf.Clamp(rttime * brightnessRange, intensityMin, maxIntensity);
+		flare.brightness = Mathf.Clamp(wave * maxIntensity, 0, maxIntensity);
 		
 	}
 }

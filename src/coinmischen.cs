@@ -23,24 +23,24 @@ public class coinmischen : MonoBehaviour {
 		
 		zufall();
 		
-		random2(xcar);
-		random2(xcar2);
-		random2(xcar3);
+		randomextra(xcar);
+		randomextra(xcar2);
+		randomextra(xcar3);
 	
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		
-		// In any extra mode, random2 hides every extra on every frame.
+		// In any extra mode, randomextra hides every extra on every frame.
 		if(Steuerung.extramodus!=0)
 		{
-			random2(xcar);
-			random2(xcar2);
-			random2(xcar3);
+			randomextra(xcar);
+			randomextra(xcar2);
+			randomextra(xcar3);
 		}
 		
-		if(Steuerung.extramodus==3) //robot
+		if(Steuerung.extramodus==3) // wing mode
 		{
 			Vector3 carpos = car.transform.position;
 			carpos.y=3.833561f;
@@ -75,9 +75,9 @@ public class coinmischen : MonoBehaviour {
 		}else{
 			zufall();
 			
-			random2(xcar);
-			random2(xcar2);
-			random2(xcar3);
+			randomextra(xcar);
+			randomextra(xcar2);
+			randomextra(xcar3);
 		}
 		pos =this.transform.position.z;
 	}
@@ -142,7 +142,7 @@ public class coinmischen : MonoBehaviour {
 	}
 	
 	
-	void random2(GameObject x)
+	void randomextra(GameObject x)
 	{
 		// Extras can appear only outside extra modes and outside the main menu.
 		if(Steuerung.extramodus==0&&Steuerung.mainmenu==0){

@@ -50,11 +50,8 @@ public class mischen : MonoBehaviour {
 	
 	void random()
 	{
-		float rnda = rnd();
-		setx(a1,rnda);
-		
-		float rndb = rnd();
-		setx(a2,rndb);
+		setx(a1,rnd());
+		setx(a2,rnd());
 		
 		setx(a2x,rnd());
 		// Runs after both positions are set, so exactly one object of each pair ends up active.
@@ -133,24 +130,24 @@ public class mischen : MonoBehaviour {
 	
 	float rnd()
 	{
-		float pos=0;
+		float x=0;
 		// Range yields 0 to 2, so every roll matches a lane and the initial 0 is never returned.
 		int rnd = Random.Range(0,3);
 		
 		if(rnd==0)
 		{
-			pos=-3.15f;
+			x=-3.15f;
 		}
 		if(rnd==1)
 		{
-			pos=-0.28f;
+			x=-0.28f;
 		}
 		if(rnd==2)
 		{
-			pos=2.79f;
+			x=2.79f;
 		}
 		
-		return pos;
+		return x;
 	}
 	
 }
