@@ -286,7 +286,10 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value)
         {
-            Values()[key] = value;
+            // The file already holds an unchanged value, so only a change is written.
+            int old;
+            if (Values().TryGetValue(key, out old) && old == value) return;
+            values[key] = value;
             var lines = new List<string>();
             foreach (KeyValuePair<string, int> pair in values) lines.Add(pair.Key + "=" + pair.Value);
             File.WriteAllLines(file, lines);
